@@ -111,7 +111,7 @@ namespace YAXLib
   public class YAXDictionaryAttribute : Attribute
   {
     /// <summary>
-    /// The names of the element of each key-value pair ("KeyValuePair" by default) and of its key ("Key") and value ("Value").
+    /// The names of the element of each key-value pair and of its key and value.
     /// </summary>
     public string EachPairName { get; set; }
     public string KeyName { get; set; }
@@ -120,6 +120,13 @@ namespace YAXLib
     /// Whether the count of the pairs is written in the attribute "size".
     /// </summary>
     public bool SerializeSizeInAttribute { get; set; }
+
+    public YAXDictionaryAttribute()
+    {
+      EachPairName = "KeyValuePair";
+      KeyName = "Key";
+      ValueName = "Value";
+    }
   }
 
   /// <summary>
@@ -155,8 +162,8 @@ namespace YAXLib
     private static XElement ToElement(string name, Type valueType, object value, MemberInfo member)
     {
       XElement element = new XElement(name);
-      YAXCollectionAttribute collection = GetAttribute<YAXCollectionAttribute>(member);
-      YAXDictionaryAttribute dictionary = GetAttribute<YAXDictionaryAttribute>(member);
+      YAXCollectionAttribute collection = GetCollectionAttribute(member);
+      YAXDictionaryAttribute dictionary = GetDictionaryAttribute(member);
       if (IsSimple(valueType))
       {
         element.Value = ToText(value);
@@ -166,8 +173,8 @@ namespace YAXLib
         Type[] pairTypes = valueType.GetGenericArguments();
         foreach (DictionaryEntry pair in (IDictionary)value)
         {
-          element.Add(new XElement(EachPairName(dictionary), ToElement(KeyName(dictionary), pairTypes[0], pair.Key, null),
-                                   ToElement(ValueName(dictionary), pairTypes[1], pair.Value, null)));
+          element.Add(new XElement(dictionary.EachPairName, ToElement(dictionary.KeyName, pairTypes[0], pair.Key, null),
+                                   ToElement(dictionary.ValueName, pairTypes[1], pair.Value, null)));
         }
       }
       else if (value is IList)
@@ -175,7 +182,7 @@ namespace YAXLib
         Type itemType = valueType.GetGenericArguments()[0];
         foreach (object item in (IList)value)
         {
-          element.Add(ToElement(EachElementName(collection, itemType), itemType, item, null));
+          element.Add(ToElement(collection.EachElementName ?? itemType.Name, itemType, item, null));
         }
       }
       else
@@ -187,7 +194,7 @@ namespace YAXLib
             element.Add(ToElement(GetElementName(serializedMember), GetMemberType(serializedMember), memberValue, serializedMember));
         }
       }
-      if ((collection != null && collection.SerializeSizeInAttribute) || (dictionary != null && dictionary.SerializeSizeInAttribute))
+      if (collection.SerializeSizeInAttribute || dictionary.SerializeSizeInAttribute)
         element.SetAttributeValue("size", ((ICollection)value).Count);
       return element;
     }
@@ -197,20 +204,20 @@ namespace YAXLib
       if (IsSimple(valueType))
         return FromText(element.Value, valueType);
       object value = Activator.CreateInstance(valueType, true);
-      YAXDictionaryAttribute dictionary = GetAttribute<YAXDictionaryAttribute>(member);
+      YAXDictionaryAttribute dictionary = GetDictionaryAttribute(member);
       if (value is IDictionary)
       {
         Type[] pairTypes = valueType.GetGenericArguments();
-        foreach (XElement pair in element.Elements(EachPairName(dictionary)))
+        foreach (XElement pair in element.Elements(dictionary.EachPairName))
         {
-          ((IDictionary)value).Add(FromElement(pair.Element(KeyName(dictionary)), pairTypes[0], null),
-                                   FromElement(pair.Element(ValueName(dictionary)), pairTypes[1], null));
+          ((IDictionary)value).Add(FromElement(pair.Element(dictionary.KeyName), pairTypes[0], null),
+                                   FromElement(pair.Element(dictionary.ValueName), pairTypes[1], null));
         }
       }
       else if (value is IList)
       {
         Type itemType = valueType.GetGenericArguments()[0];
-        foreach (XElement item in element.Elements(EachElementName(GetAttribute<YAXCollectionAttribute>(member), itemType)))
+        foreach (XElement item in element.Elements(GetCollectionAttribute(member).EachElementName ?? itemType.Name))
         {
           ((IList)value).Add(FromElement(item, itemType, null));
         }
@@ -277,24 +284,14 @@ namespace YAXLib
       return serializeAs != null ? serializeAs.SerializeAs : member.Name;
     }
 
-    private static string EachElementName(YAXCollectionAttribute collection, Type itemType)
+    private static YAXCollectionAttribute GetCollectionAttribute(MemberInfo member)
     {
-      return collection != null && collection.EachElementName != null ? collection.EachElementName : itemType.Name;
+      return GetAttribute<YAXCollectionAttribute>(member) ?? new YAXCollectionAttribute(YAXCollectionSerializationTypes.Recursive);
     }
 
-    private static string EachPairName(YAXDictionaryAttribute dictionary)
+    private static YAXDictionaryAttribute GetDictionaryAttribute(MemberInfo member)
     {
-      return dictionary != null && dictionary.EachPairName != null ? dictionary.EachPairName : "KeyValuePair";
-    }
-
-    private static string KeyName(YAXDictionaryAttribute dictionary)
-    {
-      return dictionary != null && dictionary.KeyName != null ? dictionary.KeyName : "Key";
-    }
-
-    private static string ValueName(YAXDictionaryAttribute dictionary)
-    {
-      return dictionary != null && dictionary.ValueName != null ? dictionary.ValueName : "Value";
+      return GetAttribute<YAXDictionaryAttribute>(member) ?? new YAXDictionaryAttribute();
     }
 
     private static Type GetMemberType(MemberInfo member)
