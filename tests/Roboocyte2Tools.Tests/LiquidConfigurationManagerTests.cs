@@ -131,17 +131,18 @@ namespace Roboocyte2Tools.Tests
     }
 
     [Fact]
-    public void LoadingRenamesATwinFiltersAndTellsOfAMissingFolder()
+    public void LoadingRenamesATwinFiltersAndTellsOfABrokenFileAndAMissingFolder()
     {
       NewManager<ValveCompoundConfiguration>(folder).SaveLiquidConfigurationInFile(NewValveConfiguration("Assay"), "first");
       NewManager<ValveCompoundConfiguration>(folder).SaveLiquidConfigurationInFile(NewValveConfiguration("Assay"), "second");
       NewManager<ValveCompoundConfiguration>(folder).SaveLiquidConfigurationInFile(NewValveConfiguration("Other"), "other");
+      File.WriteAllText(Path.Combine(folder, "broken.r2vc"), "<ValveCompoundConfiguration>");
       LiquidConfigurationManager<ValveCompoundConfiguration> manager = NewManager<ValveCompoundConfiguration>(folder);
 
       using (MessageBoxAnswerer ok = new MessageBoxAnswerer())
       {
         manager.ScanBackingStoreForCompoundConfigurations(configuration => configuration.Name.StartsWith("Assay"));
-        Assert.Equal(1, ok.BoxesAnswered);
+        Assert.Equal(2, ok.BoxesAnswered);
       }
       Assert.Equal(new[] { "Assay", "Assay_1" }, manager.GetAllCompoundConfigurationNames().OrderBy(name => name));
       Assert.Null(manager["Other"]);

@@ -69,7 +69,8 @@ namespace Roboocyte2Tools.LiquidSetup
 
       // calc the exponent on base 10 myself because there is no computable method in the math library
       // cast to a value type double is done explicitely because we do not need the precise results and there are no implicit or explicit casts for decimal to int
-      int valueExponent = (int)Math.Floor(Math.Log10(decimal.ToDouble(value)));
+      // the exponent is the one of the magnitude; zero has none and keeps its unit
+      int valueExponent = value == 0M ? 0 : (int)Math.Floor(Math.Log10(Math.Abs(decimal.ToDouble(value))));
       // compare the nearness of the hypothetic aggregated number to the next lower smaller unit
       // magnitude means that we can ignore any sign and just compare the distance on a path thru zero
       int minimalAbsoluteMagnitude = Math.Abs(valueExponent);

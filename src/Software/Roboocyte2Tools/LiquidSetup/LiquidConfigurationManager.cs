@@ -187,11 +187,20 @@ namespace Roboocyte2Tools.LiquidSetup
         }
         else if ((entry is FileInfo) && (Path.GetExtension(entry.FullName) == "." + fileExtension))
         {
-          YAXSerializer serializer = new YAXSerializer(typeof(T), YAXExceptionHandlingPolicies.ThrowErrorsOnly,
-                                                       YAXExceptionTypes.Error,
-                                                       YAXSerializationOptions.DontSerializeNullObjects);
-          object obj = serializer.DeserializeFromFile(entry.FullName);
-          T configuration = (T)obj;
+          T configuration;
+          try
+          {
+            YAXSerializer serializer = new YAXSerializer(typeof(T), YAXExceptionHandlingPolicies.ThrowErrorsOnly,
+                                                         YAXExceptionTypes.Error,
+                                                         YAXSerializationOptions.DontSerializeNullObjects);
+            object obj = serializer.DeserializeFromFile(entry.FullName);
+            configuration = (T)obj;
+          }
+          catch (Exception ex)
+          {
+            MessageBox.Show("Failed to load the configuration file " + entry.FullName + ". Reason: " + ex.Message);
+            continue;
+          }
           {
             // check for configuration that exists already and rename it
             if (liquidConfigurations.ContainsKey(configuration.Name))
