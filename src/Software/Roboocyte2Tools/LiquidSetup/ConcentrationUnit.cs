@@ -51,14 +51,12 @@ namespace Roboocyte2Tools.LiquidSetup
     /// <returns></returns>
     public static string GetUnitName(this Enum concentrationUnit)
     {
-      var conttributeValue = concentrationUnit.GetAttribute<ConcentrationUnitAttribute>().UnitName;
-      return conttributeValue;
+      return concentrationUnit.GetAttribute<ConcentrationUnitAttribute>().UnitName;
     }
 
     public static int GetConversionFactorPowerOf10(this Enum concentrationUnit)
     {
-      var conttributeValue = concentrationUnit.GetAttribute<ConcentrationUnitAttribute>().ConversionFactorPowerOf10;
-      return conttributeValue;
+      return concentrationUnit.GetAttribute<ConcentrationUnitAttribute>().ConversionFactorPowerOf10;
     }
 
     public static Tuple<decimal, ConcentrationUnit> NormalizeValueAndUnit(Tuple<decimal, ConcentrationUnit> measurement)
@@ -103,8 +101,8 @@ namespace Roboocyte2Tools.LiquidSetup
       // using aliases for names pointing to the same values of the parameter tuple:
       decimal value = measurement.Item1;
       ConcentrationUnit unit = measurement.Item2;
-      int magnitudeExponenentDifference = unit.GetConversionFactorPowerOf10() - targetUnit.GetConversionFactorPowerOf10();
-      value *= ConcentrationUnitUtilities.Power(magnitudeExponenentDifference);
+      int magnitudeExponentDifference = unit.GetConversionFactorPowerOf10() - targetUnit.GetConversionFactorPowerOf10();
+      value *= ConcentrationUnitUtilities.Power(magnitudeExponentDifference);
       return value;
     }
 
