@@ -26,8 +26,7 @@ namespace Roboocyte2Tools.GilsonAutomaticLiquidHandler
 
     private static string GetCfgFileNameFromType(string typeName)
     {
-      string cfgFileName = typeName + ".cfg";
-      return cfgFileName;
+      return typeName + ".cfg";
     }
 
     public GilsonALH(string iniGilsonFileName)
@@ -55,24 +54,21 @@ namespace Roboocyte2Tools.GilsonAutomaticLiquidHandler
       {
         if (RackType.rgxToDetectRackSection.IsMatch(section.Name))
         {
-          RackType rack = new RackType(section, section.Name);
-          this.applicableRacks[section.Name] = rack;
+          this.applicableRacks[section.Name] = new RackType(section, section.Name);
         }
       }
     }
 
     public IList<string> GetNamesOfApplicableRacks()
     {
-      List<string> config_section_names = new List<string>(this.applicableRacks.Keys);
-      return config_section_names;
+      return new List<string>(this.applicableRacks.Keys);
     }
 
     public RackType GetRackDescription(string name)
     {
       try
       {
-        RackType rack = this.applicableRacks[name];
-        return rack;
+        return this.applicableRacks[name];
       }
       catch (KeyNotFoundException)
       {
