@@ -182,8 +182,7 @@ namespace Roboocyte2Tools.LiquidSetup
         // check for directorry entry
         if (entry is DirectoryInfo)
         {
-          DirectoryInfo dir = (DirectoryInfo)entry;
-          FindAllLiquidConfigurationFiles(dir, fileExtension, filterConfigurations);
+          FindAllLiquidConfigurationFiles((DirectoryInfo)entry, fileExtension, filterConfigurations);
         }
         else if ((entry is FileInfo) && (Path.GetExtension(entry.FullName) == "." + fileExtension))
         {
@@ -193,8 +192,7 @@ namespace Roboocyte2Tools.LiquidSetup
             YAXSerializer serializer = new YAXSerializer(typeof(T), YAXExceptionHandlingPolicies.ThrowErrorsOnly,
                                                          YAXExceptionTypes.Error,
                                                          YAXSerializationOptions.DontSerializeNullObjects);
-            object obj = serializer.DeserializeFromFile(entry.FullName);
-            configuration = (T)obj;
+            configuration = (T)serializer.DeserializeFromFile(entry.FullName);
           }
           catch (Exception ex)
           {
@@ -250,9 +248,7 @@ namespace Roboocyte2Tools.LiquidSetup
 
     public IList<string> GetAllCompoundConfigurationNames()
     {
-      Dictionary<string, Tuple<T, string>>.KeyCollection keys = liquidConfigurations.Keys;
-      List<string> result = new List<string>(keys);
-      return result;
+      return new List<string>(liquidConfigurations.Keys);
     }
   }
 }
